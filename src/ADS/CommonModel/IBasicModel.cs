@@ -1,0 +1,7 @@
+namespace ADS
+{
+    public interface IBasicModel
+    {
+        bool IsEmpty { get; set; }
+    }
+}

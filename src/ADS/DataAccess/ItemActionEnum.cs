@@ -1,0 +1,10 @@
+namespace ADS
+{
+    public enum ItemActionEnum
+    {
+        Read,
+        Create,
+        Update,
+        Delete
+    }
+}

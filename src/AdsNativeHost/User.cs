@@ -1,0 +1,7 @@
+namespace ADS
+{
+    class User
+    {
+        public string UserName { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ADS
+{
+    public class BasicModelTimestamp : BasicModel
+    {
+        public string Timestamp { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ADS
+{
+    public class Response
+    {
+        public Status Status { get; set; } = new Status();
+    }
+}
