@@ -64,7 +64,7 @@ namespace Ads.Controllers
         {
             if (Session["Id"] != null)
             {
-                string path = System.IO.Path.Combine(Server.MapPath("~\\Images\\AdImages\\" + id));
+                string path = System.IO.Path.Combine(Server.MapPath("~/Images/AdImages/" + id));
                 System.IO.Directory.Delete(path, true);
 
                 adrepostry.deleteAd(id);
@@ -98,7 +98,7 @@ namespace Ads.Controllers
 
         public object showAd(int Id)
         {
-            var dir = Server.MapPath("~\\Images\\AdImages\\" + Id + "\\");
+            var dir = Server.MapPath("~/Images/AdImages/" + Id + "/");
             var ln = System.IO.Directory.GetFiles(dir).Length;
             ViewBag.imgscount = ln;
             return View(adrepostry.findAd(Id));
@@ -113,12 +113,12 @@ namespace Ads.Controllers
             a.SubCategory = scname;
             a.Time = DateTime.Now.ToString();
             adrepostry.addAd(a);
-            var path = System.IO.Path.Combine(Server.MapPath("~\\Images\\AdImages\\" + a.Id));
+            var path = System.IO.Path.Combine(Server.MapPath("~/Images/AdImages/" + a.Id));
             System.IO.Directory.CreateDirectory(path);
             for (int i = 0; i < Request.Files.Count; i++)
             {
                 HttpPostedFileBase image = Request.Files[i];
-                image.SaveAs(Server.MapPath("~\\Images\\AdImages\\" + a.Id + "\\" + a.Id + i + ".jpg"));
+                image.SaveAs(Server.MapPath("~/Images/AdImages/" + a.Id + "/" + a.Id + i + ".jpg"));
             }
 
             return RedirectToAction("../Ad/All", new { Title = a.Title, Category = "ALL", Region = "ALL" });

@@ -40,7 +40,7 @@ namespace Ads.Controllers
                     TimeSpan duration = currenttime.Subtract(starttime);
                     if (duration.Days  > 30) {
                         cont++;
-                        string path = System.IO.Path.Combine(Server.MapPath("~\\Images\\AdImages\\"), "" + ad.Id);
+                        string path = System.IO.Path.Combine(Server.MapPath("~/Images/AdImages/"), "" + ad.Id);
                         System.IO.Directory.Delete(path, true);
                         adminrepositry.deleteAd(ad.Id);
                     }
