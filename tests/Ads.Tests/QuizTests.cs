@@ -58,6 +58,7 @@ namespace Ads.Tests
             Assert.Equal(AdBanner.Sizes.SmartBannerPortrait, Find<AdBanner>(platform, "TheAdBanner").Size);
 
             Tap(platform, "Level 1");
+            Assert.Equal("Which car is it?", platform.Navigation.CurrentPage.Title);
             var option = Find<Grid>(platform, "Option1");
             Assert.Equal(Color.FromHex("#FF69B4"), option.BackgroundColor);
             Assert.Single(option.GestureRecognizers);
@@ -145,6 +146,7 @@ namespace Ads.Tests
             Assert.StartsWith("0#", platform.Show().First(choice => !choice.Key.EndsWith("(locked)")).Key);
 
             Tap(platform, "1#");
+            Assert.Equal(5, Config.Configuration.TotalCoins);
             Tap(platform, "1#");
             Assert.Equal("You don't have enough coins for this prize.", alerts.Last());
             Config.LoadData();

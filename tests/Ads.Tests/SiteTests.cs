@@ -117,10 +117,8 @@ namespace Ads.Tests
             var user = User("profile@example.com");
             user.PostAd("Yaris", "front");
             var id = SiteFixture.Sql("SELECT Id FROM Users WHERE Email = 'profile@example.com'");
-            var profile = new Browser(site.Address);
-            profile.Post("/User/Login1", "Email", "boss@example.com", "Password", "secret");
-            Assert.Contains("profile@example.com", profile.Get("/User/Profile/" + id));
-            Assert.Contains("Yaris", profile.Get("/User/userAd/" + id));
+            Assert.Contains("profile@example.com", admin.Get("/User/Profile/" + id));
+            Assert.Contains("Yaris", admin.Get("/User/userAd/" + id));
         }
 
         [Fact]
