@@ -118,7 +118,6 @@ namespace Xamarin.Forms
     {
         public double Opacity { get; set; } = 1;
         public bool IsVisible { get; set; } = true;
-        public bool IsEnabled { get; set; } = true;
         public double TranslationX { get; set; }
         public double TranslationY { get; set; }
         public double Scale { get; set; } = 1;
@@ -218,7 +217,6 @@ namespace Xamarin.Forms
         public StackOrientation Orientation { get; set; }
     }
 
-    [ContentProperty("Text")]
     public class Label : View
     {
         public string Text { get; set; }

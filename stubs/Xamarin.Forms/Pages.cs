@@ -161,9 +161,9 @@ namespace Xamarin.Forms
         public static TargetIdiom Idiom { get; set; }
     }
 
-    public enum TargetPlatform { Other, iOS, Android, WinPhone, Windows }
-    public enum TargetIdiom { Unsupported, Phone, Tablet, Desktop, TV, Watch }
-    public enum Aspect { AspectFit, AspectFill, Fill }
+    public enum TargetPlatform { Other, Android, Windows }
+    public enum TargetIdiom { Unsupported, Phone, Tablet, Desktop }
+    public enum Aspect { AspectFit, AspectFill }
     public enum StackOrientation { Vertical, Horizontal }
     public enum TextAlignment { Start, Center, End }
     public enum GridUnitType { Absolute, Star, Auto }
@@ -215,9 +215,7 @@ namespace Xamarin.Forms
         public static readonly LayoutOptions Center = new LayoutOptions { Alignment = "Center" };
         public static readonly LayoutOptions End = new LayoutOptions { Alignment = "End" };
         public static readonly LayoutOptions Fill = new LayoutOptions { Alignment = "Fill" };
-        public static readonly LayoutOptions StartAndExpand = new LayoutOptions { Alignment = "Start", Expands = true };
         public static readonly LayoutOptions CenterAndExpand = new LayoutOptions { Alignment = "Center", Expands = true };
-        public static readonly LayoutOptions EndAndExpand = new LayoutOptions { Alignment = "End", Expands = true };
         public static readonly LayoutOptions FillAndExpand = new LayoutOptions { Alignment = "Fill", Expands = true };
 
         public string Alignment { get; private set; }
@@ -226,7 +224,6 @@ namespace Xamarin.Forms
 
     public struct Color
     {
-        public static readonly Color Default = new Color(-1, -1, -1, -1);
         public static readonly Color Transparent = new Color(1, 1, 1, 0);
         public static readonly Color Black = new Color(0, 0, 0, 1);
         public static readonly Color White = new Color(1, 1, 1, 1);
@@ -244,12 +241,10 @@ namespace Xamarin.Forms
         public double B { get; private set; }
         public double A { get; private set; }
 
-        // #RGB, #ARGB, #RRGGBB or #AARRGGBB
+        // #RRGGBB or #AARRGGBB
         public static Color FromHex(string hex)
         {
             hex = hex.TrimStart('#');
-            if (hex.Length <= 4)
-                hex = string.Concat(hex.Select(c => new string(c, 2)));
             var argb = Convert.ToUInt32(hex.Length == 6 ? "FF" + hex : hex, 16);
             return new Color((argb >> 16 & 255) / 255.0, (argb >> 8 & 255) / 255.0, (argb & 255) / 255.0, (argb >> 24) / 255.0);
         }

@@ -46,7 +46,7 @@ namespace Xamarin.Forms.Xaml
     {
         public static readonly XNamespace X = "http://schemas.microsoft.com/winfx/2009/xaml";
         private static readonly XNamespace Forms = "http://xamarin.com/schemas/2014/forms";
-        private static readonly Dictionary<string, double> NamedSizes = new Dictionary<string, double> { { "Default", 14 }, { "Micro", 10 }, { "Small", 14 }, { "Medium", 17 }, { "Large", 22 } };
+        private static readonly Dictionary<string, double> NamedSizes = new Dictionary<string, double> { { "Medium", 17 }, { "Large", 22 } };
 
         private readonly Element root;
 
@@ -104,17 +104,11 @@ namespace Xamarin.Forms.Xaml
             if (key != null)
                 ((IDictionary)(target as IDictionary ?? current))[key] = value;
             else if (current is IList)
-            {
                 ((IList)current).Add(value);
-                if (value is Element && target is Element)
-                    ((Element)value).Parent = (Element)target;
-            }
             else
-            {
                 property.SetValue(target, value);
-                if (value is Element && target is Element)
-                    ((Element)value).Parent = (Element)target;
-            }
+            if (key == null && value is Element && target is Element)
+                ((Element)value).Parent = (Element)target;
         }
 
         private void SetProperty(object target, string name, string text, XElement element)
