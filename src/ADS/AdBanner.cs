@@ -5,7 +5,7 @@ namespace Ads
     // The ad banner; each platform shows the ad network's banner of this Size in its place.
     public class AdBanner : View
     {
-        public enum Sizes { Standardbanner, LargeBanner, MediumRectangle, FullBanner, Leaderboard, SmartBannerPortrait }
+        public enum Sizes { SmartBannerPortrait }
 
         public Sizes Size { get; set; }
     }

@@ -11,10 +11,5 @@ namespace Ads
         {
             return (bool)value ? 1.0 : 0.3;
         }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            return (double)value > 0.5;
-        }
     }
 }

@@ -12,7 +12,7 @@ namespace Ads
 
         public object ProvideValue(IServiceProvider serviceProvider)
         {
-            return Text == null ? "" : Resx.AppResources.ResourceManager.GetString(Text, Resx.AppResources.Culture) ?? Text;
+            return Resx.AppResources.ResourceManager.GetString(Text, Resx.AppResources.Culture);
         }
     }
 }

@@ -8,7 +8,6 @@ namespace Ninject
 {
     public interface IContext
     {
-        IKernel Kernel { get; }
     }
 
     public interface IBindingToSyntax<T>
@@ -26,8 +25,6 @@ namespace Ninject
     public class StandardKernel : IKernel, IContext
     {
         private readonly Dictionary<Type, Func<IContext, object>> bindings = new Dictionary<Type, Func<IContext, object>>();
-
-        public IKernel Kernel { get { return this; } }
 
         public IBindingToSyntax<T> Bind<T>()
         {

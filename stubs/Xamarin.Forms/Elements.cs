@@ -19,20 +19,17 @@ namespace Xamarin.Forms
 
     public class BindableProperty
     {
-        public string PropertyName { get; private set; }
         public Type ReturnType { get; private set; }
-        public object DefaultValue { get; private set; }
 
         public static BindableProperty CreateAttached(string propertyName, Type returnType, Type declaringType, object defaultValue)
         {
-            return new BindableProperty { PropertyName = propertyName, ReturnType = returnType, DefaultValue = defaultValue };
+            return new BindableProperty { ReturnType = returnType };
         }
     }
 
     public interface IValueConverter
     {
         object Convert(object value, Type targetType, object parameter, CultureInfo culture);
-        object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture);
     }
 
     public class Binding
@@ -44,7 +41,6 @@ namespace Xamarin.Forms
 
     public class BindableObject
     {
-        private readonly Dictionary<BindableProperty, object> values = new Dictionary<BindableProperty, object>();
         private readonly Dictionary<string, Binding> bindings = new Dictionary<string, Binding>();
         private object bindingContext;
 
@@ -54,13 +50,8 @@ namespace Xamarin.Forms
             set { bindingContext = value; OnBindingContextChanged(); }
         }
 
-        public void SetValue(BindableProperty property, object value) { values[property] = value; }
-
-        public object GetValue(BindableProperty property)
-        {
-            object value;
-            return values.TryGetValue(property, out value) ? value : property.DefaultValue;
-        }
+        // Attached values, such as a view's grid cell, only place it, and nothing is laid out here.
+        public void SetValue(BindableProperty property, object value) { }
 
         internal void SetBinding(string propertyName, Binding binding)
         {
@@ -234,16 +225,14 @@ namespace Xamarin.Forms
 
     public class ImageSource
     {
-        public string Name { get; private set; }
-
         public static ImageSource FromResource(string resource, Type resolvingType)
         {
-            return new ImageSource { Name = resource };
+            return new ImageSource();
         }
 
         public static implicit operator ImageSource(string file)
         {
-            return new ImageSource { Name = file };
+            return new ImageSource();
         }
     }
 

@@ -97,7 +97,6 @@ namespace Xamarin.Forms
             stack.Add(root);
         }
 
-        public IReadOnlyList<Page> Stack { get { return stack; } }
         public Page CurrentPage { get { return stack.Last(); } }
 
         public Task PushAsync(Page page, bool animated)

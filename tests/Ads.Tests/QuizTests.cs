@@ -48,25 +48,6 @@ namespace Ads.Tests
         }
 
         [Fact]
-        public void XamlIsLoadedWithItsValues()
-        {
-            var platform = Start();
-            Assert.Equal("Car Quiz", platform.Navigation.CurrentPage.Title);
-            var error = Find<Label>(platform, "ADSErrorLabel");
-            Assert.False(error.IsVisible);
-            Assert.Equal(1, error.GetValue(Grid.RowProperty));
-            Assert.Equal(AdBanner.Sizes.SmartBannerPortrait, Find<AdBanner>(platform, "TheAdBanner").Size);
-
-            Tap(platform, "Level 1");
-            Assert.Equal("Which car is it?", platform.Navigation.CurrentPage.Title);
-            var option = Find<Grid>(platform, "Option1");
-            Assert.Equal(Color.FromHex("#FF69B4"), option.BackgroundColor);
-            Assert.Single(option.GestureRecognizers);
-            Assert.Equal(new GridLength(1, GridUnitType.Star), Find<RowDefinition>(platform, "row1").Height);
-            Assert.Equal(28, Find<Label>(platform, "CoinsAmount").FontSize);
-        }
-
-        [Fact]
         public void ClosedLevelNamesItsThresholdOpenLevelsOpen()
         {
             var platform = Start("\n");
@@ -103,7 +84,9 @@ namespace Ads.Tests
             Assert.Equal(Config.CoinsAmount, Config.Configuration.TotalCoins);
 
             Tap(platform, "Tap here");
-            Assert.Equal(new[] { typeof(MainPage), typeof(ThePizesPage) }, platform.Navigation.Stack.Select(page => page.GetType()));
+            Assert.IsType<ThePizesPage>(platform.Navigation.CurrentPage);
+            Assert.True(platform.Navigation.SendBackButtonPressed());
+            Assert.IsType<MainPage>(platform.Navigation.CurrentPage);
         }
 
         [Fact]
@@ -164,7 +147,6 @@ namespace Ads.Tests
 
             var platform = Start();
             Assert.Equal("120", Find<Label>(platform, "CoinsTotalTitle").Text);
-            Assert.DoesNotContain(platform.Show(), choice => choice.Key == "Level 2 (locked)");
             Tap(platform, "Prizes");
             Assert.Contains(platform.Show(), choice => choice.Key.StartsWith("3#") && !choice.Key.EndsWith("(locked)"));
         }

@@ -3,14 +3,18 @@ using System.Net.Sockets;
 
 namespace Ads.Tests
 {
-    // The site started as the README starts it, on a free port, with a fresh database and no ad images.
+    // The site started as the README starts it, on a free port, from a copy of its folder with a fresh
+    // database and no ad images, so that the user's own site and data are left alone.
     public class SiteFixture : IDisposable
     {
-        public static readonly string Site = Path.Combine(Repository.Root, "src/Ads2_Original/Ads");
+        public static readonly string Site = Path.Combine(Directory.CreateTempSubdirectory().FullName, "Ads");
         public readonly string Address;
 
         public SiteFixture()
         {
+            Repository.Run("cp", "-r " + Path.Combine(Repository.Root, "src/Ads2_Original/Ads") + " " + Site);
+            if (Directory.Exists(Path.Combine(Site, "run")))
+                Directory.Delete(Path.Combine(Site, "run"), true);
             foreach (var file in Directory.GetFiles(Path.Combine(Site, "App_Data"), "Ads.db*"))
                 File.Delete(file);
             if (Directory.Exists(Path.Combine(Site, "Images")))
@@ -38,13 +42,20 @@ namespace Ads.Tests
             Admin.SignUp("Boss", "boss@example.com");
             Sql("UPDATE Users SET Type = 'Admin' WHERE Email = 'boss@example.com'");
             Admin.Post("/User/Login1", "Email", "boss@example.com", "Password", "secret");
+            Admin.Post("/Admin/AddCat", "Name", "Cars");
+            Admin.Post("/Admin/AddSubCat", "scname", "Sedan", "cname", "Cars");
+            Admin.Post("/Admin/AddReg", "Name", "Lahore");
         }
 
         public Browser Admin { get; }
 
         public static string Sql(string sql) => Repository.Run("sqlite3", "App_Data/Ads.db \"" + sql + "\"", Site).Trim();
 
-        public void Dispose() => Repository.Run(Path.Combine(Site, "site.sh"), "stop");
+        public void Dispose()
+        {
+            Repository.Run(Path.Combine(Site, "site.sh"), "stop");
+            Directory.Delete(Path.GetDirectoryName(Site), true);
+        }
     }
 
     // A visitor with its own session cookie; redirects are not followed, so that Location can be read.

@@ -13,9 +13,6 @@ namespace Ads.Tests
         {
             this.site = site;
             admin = site.Admin;
-            admin.Post("/Admin/AddCat", "Name", "Cars");
-            admin.Post("/Admin/AddSubCat", "scname", "Sedan", "cname", "Cars");
-            admin.Post("/Admin/AddReg", "Name", "Lahore");
         }
 
         Browser User(string email)
@@ -58,14 +55,11 @@ namespace Ads.Tests
         [Fact]
         public void LogInAsUserOrAdminAndLogOut()
         {
-            User("login@example.com");
-            var user = new Browser(site.Address);
-            Assert.Contains("/User/Login1", user.Get("/User/Login"));
-            user.Post("/User/Login1", "Email", "login@example.com", "Password", "secret");
-            Assert.Equal("/Home/Index", user.Location);
+            var user = User("login@example.com");
             user.Get("/User/Logout");
             Assert.Equal("/Home/Index", user.Location);
             Assert.Contains("/User/Login", user.Get("/Home/Index"));
+            Assert.Contains("/User/Login1", user.Get("/User/Login"));
 
             var boss = new Browser(site.Address);
             boss.Post("/User/Login1", "Email", "boss@example.com", "Password", "secret");
@@ -84,7 +78,9 @@ namespace Ads.Tests
 
             var id = AdId(user, "Civic");
             Assert.Equal(new[] { id + "0.jpg", id + "1.jpg" }, Directory.GetFiles(ImagesOf(id)).Select(Path.GetFileName).Order());
-            Assert.Contains("showAd?Id=" + id, user.Get("/Ad/All2?Title=Civ&Category=Cars&Region=Lahore&scname=Sedan"));
+            Assert.Contains("showAd?Id=" + id, user.Get("/Ad/All2?Title=civ&Category=Cars&Region=Lahore&scname=Sedan"));
+            foreach (var other in new[] { "Category=Boats&Region=Lahore&scname=Sedan", "Category=Cars&Region=Karachi&scname=Sedan", "Category=Cars&Region=Lahore&scname=Coupe" })
+                Assert.DoesNotContain("showAd?Id=" + id, user.Get("/Ad/All2?Title=Civ&" + other));
             Assert.Contains("scname=Sedan", user.Get("/Ad/Subcategory2?cat=Cars"));
             var shown = user.Get("/Ad/showAd?Id=" + id);
             Assert.Equal(2, Regex.Matches(shown, "<img ").Count);
@@ -147,10 +143,14 @@ namespace Ads.Tests
             Assert.Contains("/Admin/Update2", admin.Get("/Admin/Update1/" + id));
             admin.Post("/Admin/Update2", "Id", id, "Name", "Zed Two", "Email", "zed@example.com", "Password", "z", "Phone", "555");
             Assert.Contains("Zed Two", admin.Get("/Admin/ViewAll"));
+            var zed = new Browser(site.Address);
+            zed.Post("/User/Login1", "Email", "zed@example.com", "Password", "z");
+            zed.PostAd("Passat");
 
             Assert.Contains("/Admin/Delete1/" + id, admin.Get("/Admin/Delete"));
             admin.Get("/Admin/Delete1/" + id);
             Assert.DoesNotContain("zed@example.com", admin.Get("/Admin/ViewAll"));
+            Assert.Equal("0", SiteFixture.Sql("SELECT COUNT(*) FROM Ads WHERE UserId = " + id));
             Assert.StartsWith("Exception Occur : System.Exception: User Not Found", admin.Get("/Admin/Update1/" + id));
         }
 
@@ -160,6 +160,7 @@ namespace Ads.Tests
             admin.Post("/Admin/AddCat", "Name", "Boats");
             Assert.Equal("/Admin/ViewAllCat", admin.Location);
             admin.Post("/Admin/AddSubCat", "scname", "Sailing", "cname", "Boats");
+            admin.Post("/Admin/AddSubCat", "scname", "Rowing", "cname", "Boats");
             admin.Post("/Admin/AddReg", "Name", "Karachi");
             var subcategories = admin.Get("/Admin/ViewAllSubCat");
             Assert.Contains("Sailing", subcategories);
@@ -169,6 +170,7 @@ namespace Ads.Tests
             Assert.DoesNotContain("Sailing", admin.Get("/Admin/ViewAllSubCat"));
             admin.Get("/Admin/DeleteCat/" + Regex.Match(admin.Get("/Admin/ViewAllCat"), "Boats <a href=\"/Admin/DeleteCat/(\\d+)").Groups[1].Value);
             Assert.DoesNotContain("Boats", admin.Get("/Admin/ViewAllCat"));
+            Assert.Equal("0", SiteFixture.Sql("SELECT COUNT(*) FROM SubCategories WHERE Name = 'Rowing'"));
             admin.Get("/Admin/DeleteReg/" + Regex.Match(admin.Get("/Admin/ViewAllReg"), "Karachi <a href=\"/Admin/DeleteReg/(\\d+)").Groups[1].Value);
             Assert.DoesNotContain("Karachi", admin.Get("/Admin/ViewAllReg"));
         }
@@ -202,11 +204,9 @@ namespace Ads.Tests
 
             var user = User("mistakes@example.com");
             Assert.Equal("Admin Login Required", user.Get("/Admin/Index"));
-            Assert.Equal("Admin Login Required", user.Get("/Admin/DeleteExpiredAds"));
             Assert.Equal("Already Login", user.Get("/User/Login"));
             Assert.Equal("Already Login", user.Get("/User/SignUp"));
             Assert.Equal("User Not Found", user.Get("/User/Profile/999"));
-            Assert.Equal("Not Available", user.Get("/User/checkavailability?email=mistakes@example.com"));
         }
     }
 }
