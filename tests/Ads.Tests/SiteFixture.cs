@@ -13,12 +13,10 @@ namespace Ads.Tests
         public SiteFixture()
         {
             Repository.Run("cp", "-r " + Path.Combine(Repository.Root, "src/Ads2_Original/Ads") + " " + Site);
-            if (Directory.Exists(Path.Combine(Site, "run")))
-                Directory.Delete(Path.Combine(Site, "run"), true);
             foreach (var file in Directory.GetFiles(Path.Combine(Site, "App_Data"), "Ads.db*"))
                 File.Delete(file);
-            if (Directory.Exists(Path.Combine(Site, "Images")))
-                Directory.Delete(Path.Combine(Site, "Images"), true);
+            foreach (var folder in new[] { "run", "Images" }.Select(name => Path.Combine(Site, name)).Where(Directory.Exists))
+                Directory.Delete(folder, true);
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;
