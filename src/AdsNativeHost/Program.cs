@@ -163,30 +163,31 @@ namespace ADS
 
 		static void SendEmail(string data)
 		{
-            Process[] procs = Process.GetProcessesByName("OUTLOOK");
-            int db = procs.Length;
-
-            if (db != 0)
-            {
-                outlookApp = Marshal.GetActiveObject("Outlook.Application") as Application;
-            }
-            else
-            {
-                SendMessage("0~10~Pokrenite Microsoft Outlook");
-                return;
-            }
-
-			var email = JsonConvert.DeserializeObject<Email>(data);
-
-			if(String.IsNullOrEmpty(email.Destination))
-				email.Destination = "Drafts";
-			if(email.Recipients == null || email.Recipients.Count == 0)
-			{
-				SendMessage("0~11~Ne postoji primalac poruke");
-				return;
-			}
 			try
 			{
+				Process[] procs = Process.GetProcessesByName("OUTLOOK");
+				int db = procs.Length;
+
+				if (db != 0)
+				{
+					outlookApp = Marshal.GetActiveObject("Outlook.Application") as Application;
+				}
+				else
+				{
+					SendMessage("0~10~Pokrenite Microsoft Outlook");
+					return;
+				}
+
+				var email = JsonConvert.DeserializeObject<Email>(data);
+
+				if(String.IsNullOrEmpty(email.Destination))
+					email.Destination = "Drafts";
+				if(email.Recipients == null || email.Recipients.Count == 0)
+				{
+					SendMessage("0~11~Ne postoji primalac poruke");
+					return;
+				}
+
 				Microsoft.Office.Interop.Outlook.MailItem mailItem = (Microsoft.Office.Interop.Outlook.MailItem)(outlookApp.CreateItem(Microsoft.Office.Interop.Outlook.OlItemType.olMailItem));
 				mailItem.HTMLBody = email.Body;
 				mailItem.InternetCodepage = 65001;
@@ -391,19 +392,22 @@ namespace ADS
             length = System.BitConverter.ToInt32(bytes, 0);
 
             bytes = new byte[length];
-            stdin.Read(bytes, 0, length);
+            int read = 0, count;
+            while (read < length && (count = stdin.Read(bytes, read, length - read)) > 0)
+                read += count;
 
+            char[] chars = Encoding.UTF8.GetChars(bytes, 0, read);
             System.Text.StringBuilder readResult = new System.Text.StringBuilder();
-            for (int i = 0; i < length; i++)
+            for (int i = 0; i < chars.Length; i++)
             {
-                byte num = bytes[i];
+                char num = chars[i];
                 if (num == 34)
                 {
                     readResult.Append("\"");
                 }
                 else
                 {
-                    readResult.Append(Convert.ToChar(bytes[i]));
+                    readResult.Append(chars[i]);
                 }
             }
 
@@ -416,10 +420,11 @@ namespace ADS
 
         static void OpenStandardStreamOut(string stringData)
         {
-            string result = "{\"text\":\"" + stringData + "\"}";
+            string result = JsonConvert.SerializeObject(new { text = stringData });
 
             // Find the length of the message
-            int length = result.Length;
+            byte[] bytes = Encoding.UTF8.GetBytes(result);
+            int length = bytes.Length;
 
             // Get a stream for the standard output
             Stream stdout = Console.OpenStandardOutput();
@@ -431,7 +436,7 @@ namespace ADS
             stdout.WriteByte((byte)((length >> 24) & 0xFF));
 
             // Then write the string
-            Console.Write(result);
+            stdout.Write(bytes, 0, length);
         }
 
         static void SendMessage(string message)

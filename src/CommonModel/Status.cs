@@ -9,7 +9,7 @@ namespace ADS
     {
         public int ID { get; set; }
         public string Description { get; set; } = string.Empty;
-        [XmlText]
+        [XmlElement]
         public List<Result> Results { get; set; } = new List<Result>();
     }
 }

@@ -28,7 +28,7 @@ namespace Ads.Models
         public IEnumerable<Ad> getMyAds(int uid)
         {
             DataClasses2DataContext db = new DataClasses2DataContext();
-            var ads = db.Users.FirstOrDefault(ob => ob.Id == uid).Ads.OrderByDescending(ob => ob.Id);
+            var ads = db.Users.FirstOrDefault(ob => ob.Id == uid)?.Ads.OrderByDescending(ob => ob.Id) ?? Enumerable.Empty<Ad>();
             return ads;
         }
         public User findUser(int id)

@@ -6,6 +6,7 @@ namespace Microsoft.Office.Interop.Outlook
     // Summary:
     //     Represents the entire Microsoft Outlook application.
     [ComImport]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [Guid("00063001-0000-0000-C000-000000000046")]
     [TypeIdentifier]
     public interface Application

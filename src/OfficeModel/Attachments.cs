@@ -15,6 +15,7 @@ namespace Microsoft.Office.Interop.Outlook
     [DefaultMember("Item")]
     [TypeIdentifier]
     [ComImport]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface Attachments : IEnumerable
     {
         // Summary:

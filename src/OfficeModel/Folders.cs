@@ -8,6 +8,7 @@ namespace Microsoft.Office.Interop.Outlook
     //     Contains a set of Folder objects that represent all the available Outlook
     //     folders in a specific subset at one level of the folder tree.
     [ComImport]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [Guid("00063040-0000-0000-C000-000000000046")]
     [TypeIdentifier]
     public interface Folders : IEnumerable

@@ -7,6 +7,7 @@ namespace Microsoft.Office.Interop.Outlook
     //     Representes a Message Application Programming Interface (MAPI) folder for in
     //     Microsoft Outlook.
     [ComImport]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [Guid("00063006-0000-0000-C000-000000000046")]
     [TypeIdentifier]
     public interface MAPIFolder

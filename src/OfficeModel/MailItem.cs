@@ -6,6 +6,7 @@ namespace Microsoft.Office.Interop.Outlook
     // Summary:
     //     Represents a mail message.
     [ComImport]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [Guid("00063034-0000-0000-C000-000000000046")]
     [TypeIdentifier]
     public interface MailItem

@@ -6,6 +6,7 @@ namespace Microsoft.Office.Interop.Outlook
     // Summary:
     //     Represents an abstract root object for any data source (MAPI).
     [ComImport]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [Guid("00063002-0000-0000-C000-000000000046")]
     [TypeIdentifier]
     public interface NameSpace

@@ -6,6 +6,7 @@ namespace Microsoft.Office.Interop.Outlook
     // Summary:
     //     Represents a recipient for a Microsoft Outlook extended object model.
     [ComImport]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [Guid("00063045-0000-0000-C000-000000000046")]
     [TypeIdentifier]
     public interface Recipient

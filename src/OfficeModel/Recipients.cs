@@ -10,6 +10,7 @@ namespace Microsoft.Office.Interop.Outlook
     //     Outlook extended object model.
     [Guid("0006303B-0000-0000-C000-000000000046")]
     [ComImport]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [DefaultMember("Item")]
     [TypeIdentifier]
     public interface Recipients : IEnumerable

@@ -1,3 +1,4 @@
+using System.Text.Json;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -19,7 +20,6 @@ namespace Ads.Tests
         {
             var user = new Browser(site.Address);
             user.SignUp("Ali", email);
-            user.Get(user.Location);
             user.Get("/Home/Index");
             return user;
         }
@@ -44,11 +44,8 @@ namespace Ads.Tests
             Assert.Contains("/User/SignUp1", visitor.Get("/User/SignUp"));
             Assert.Equal("Available", visitor.Get("/User/checkavailability?email=new@example.com"));
             visitor.SignUp("New", "new@example.com");
-            var login = visitor.Location;
-            Assert.StartsWith("/User/Login1?Email=new%40example.com", login);
-            Assert.Equal("Not Available", visitor.Get("/User/checkavailability?email=new@example.com"));
-            visitor.Get(login);
             Assert.Equal("/Home/Index", visitor.Location);
+            Assert.Equal("Not Available", visitor.Get("/User/checkavailability?email=new@example.com"));
             Assert.Contains("/User/Logout", visitor.Get("/Home/Index"));
         }
 
@@ -86,6 +83,9 @@ namespace Ads.Tests
             Assert.Equal(2, Regex.Matches(shown, "<img ").Count);
             Assert.Contains("/Images/AdImages/" + id + "/" + id + "1.jpg", shown);
             Assert.Equal("back", user.Get("/Images/AdImages/" + id + "/" + id + "1.jpg"));
+
+            user.PostAd("Mini <3");
+            Assert.Contains(">Mini &lt;3</a>", JsonSerializer.Deserialize<string>(user.Get("/Ad/All2?Title=Mini&Category=ALL&Region=ALL")));
         }
 
         [Fact]
@@ -97,8 +97,13 @@ namespace Ads.Tests
             Assert.Contains("/Ad/Update/" + id, user.Get("/User/ViewMyAds"));
             Assert.Contains("value=\"Corolla\"", user.Get("/Ad/Update/" + id));
 
-            user.Post("/Ad/Update1", "Id", id.ToString(), "Title", "Corolla Hybrid", "Price", "90", "Details", "New", "Country", "PK", "Region", "Lahore", "Phone", "1", "scname", "Sedan");
+            user.Post("/Ad/Update1", "Id", id.ToString(), "Title", "Corolla Hybrid", "Price", "90", "Category", "Vans", "Details", "New", "Country", "PK", "Region", "Lahore", "Phone", "1", "scname", "Sedan");
             Assert.Equal("/User/ViewMyAds", user.Location);
+            Assert.Contains("Corolla Hybrid</a></td><td>90</td><td>Vans Sedan", user.Get("/User/ViewMyAds"));
+
+            var other = User("other@example.com");
+            Assert.Equal("Login Required", other.Post("/Ad/Update1", "Id", id.ToString(), "Title", "Mine", "scname", "Sedan"));
+            Assert.Equal("Login Required", other.Get("/Ad/Delete/" + id));
             Assert.Contains("Corolla Hybrid", user.Get("/User/ViewMyAds"));
 
             user.Get("/Ad/Delete/" + id);
@@ -201,6 +206,8 @@ namespace Ads.Tests
             Assert.Equal("Need Login", visitor.Get("/User/Profile/1"));
             Assert.Equal("User Not Found.", visitor.Post("/User/Login1", "Email", "boss@example.com", "Password", "wrong"));
             Assert.Equal("Admin Login Required", visitor.Get("/Admin/ViewAll"));
+            Assert.Equal("Login Required", visitor.PostAd("Anonymous"));
+            Assert.Equal("0", SiteFixture.Sql("SELECT COUNT(*) FROM Ads WHERE Title = 'Anonymous'"));
 
             var user = User("mistakes@example.com");
             Assert.Equal("Admin Login Required", user.Get("/Admin/Index"));

@@ -439,7 +439,7 @@ namespace Ads.Views
                 Config.SaveData();
 
                 //Ok!Go to final screen
-                Navigation.PushAsync(new ResultPage(), true);
+                await Navigation.PushAsync(new ResultPage(), true);
             }
             else
             {
@@ -598,7 +598,7 @@ namespace Ads.Views
              ExplosionsGrid.ScaleTo(1.3, Duration),
 
              PrizeOK.RotateTo(-45, Duration),
-             ExplosionsGrid.ScaleTo(3, Duration),
+             PrizeOK.ScaleTo(3, Duration),
 
              Star1.TranslateTo(0, -200, Duration),
              Star1.FadeTo(1, Duration),

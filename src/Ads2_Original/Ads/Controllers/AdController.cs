@@ -47,9 +47,9 @@ namespace Ads.Controllers
                 z = z + "<div class='center-block' style='background-color:aqua; width:80%; border-radius:10px; padding:20px'>" +
                     "<div style='width:30%;  height:220px; border:1px solid black'><a class='fancybox' href='../Images/AdImages/" + ad.Id + "/" + ad.Id + "0.jpg'> <img width='100%' height='220' src='../Images/AdImages/" + ad.Id + "/" + ad.Id + "0.jpg' /></a></div>" +
                     "<div style='width:70%; position:relative;margin-left:32%; margin-top:-230px;'>" +
-                    "<h1><a href='/Ad/showAd?Id=" + ad.Id + "'>" + ad.Title.Trim() + "</a></h1>" +
-                    "<h3>Price : " + ad.Price + "</h3>" +
-                    "<h3>Region : " + ad.Region + "</h3>" +
+                    "<h1><a href='/Ad/showAd?Id=" + ad.Id + "'>" + HttpUtility.HtmlEncode(ad.Title.Trim()) + "</a></h1>" +
+                    "<h3>Price : " + HttpUtility.HtmlEncode(ad.Price) + "</h3>" +
+                    "<h3>Region : " + HttpUtility.HtmlEncode(ad.Region) + "</h3>" +
                     "<p style='float:right; position:relative; top:-160px; left:-30px;'>Posting Time : " + ad.Time.Trim() + "</p>" +
                     "<br /><br /><br />" +
                     "</div>" +
@@ -62,7 +62,7 @@ namespace Ads.Controllers
 
         public object Delete(int id)
         {
-            if (Session["Id"] != null)
+            if (Session["Id"] != null && adrepostry.findAd(id)?.UserId == (int)Session["Id"])
             {
                 string path = System.IO.Path.Combine(Server.MapPath("~/Images/AdImages/" + id));
                 System.IO.Directory.Delete(path, true);
@@ -86,7 +86,7 @@ namespace Ads.Controllers
         public object Update1(Ad ad, String scname)
         {
 
-            if (Session["Id"] != null)
+            if (Session["Id"] != null && adrepostry.findAd(ad.Id)?.UserId == (int)Session["Id"])
             {
                 ad.SubCategory = scname;
                 ad.UserId = (int)Session["Id"];
@@ -99,6 +99,8 @@ namespace Ads.Controllers
         public object showAd(int Id)
         {
             var dir = Server.MapPath("~/Images/AdImages/" + Id + "/");
+            if (!System.IO.Directory.Exists(dir))
+                return HttpNotFound();
             var ln = System.IO.Directory.GetFiles(dir).Length;
             ViewBag.imgscount = ln;
             return View(adrepostry.findAd(Id));
@@ -108,8 +110,9 @@ namespace Ads.Controllers
         public Object Add(Ad a, String scname)
         {
 
-            if (Session["Id"] != null)
-                a.UserId = (int)Session["Id"];
+            if (Session["Id"] == null)
+                return "Login Required";
+            a.UserId = (int)Session["Id"];
             a.SubCategory = scname;
             a.Time = DateTime.Now.ToString();
             adrepostry.addAd(a);

@@ -116,7 +116,7 @@ namespace Ads.Controllers
             {
                 userrepositry.AddUser(u);
 
-                return RedirectToAction("../User/Login1", new { Email = u.Email, Password = u.Password });
+                return Login1(u.Email, u.Password);
 
             }
             catch (Exception ex)

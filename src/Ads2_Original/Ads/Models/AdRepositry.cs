@@ -12,7 +12,7 @@ namespace Ads.Models
         public IEnumerable<SubCategory> getSubCats(String cname)
         {
             var DB = new DataClasses2DataContext();
-            var cat = DB.Categories.FirstOrDefault(ob => ob.Name.Contains(cname));
+            var cat = DB.Categories.FirstOrDefault(ob => ob.Name == cname);
             var subcats = cat.SubCategories;
             return subcats;
         }
@@ -60,7 +60,7 @@ namespace Ads.Models
 
              ob.Title = ad.Title;
              ob.Price = ad.Price;
-             ob.Category = ob.Category;
+             ob.Category = ad.Category;
              ob.Details = ad.Details;
              ob.Country = ad.Country;
              ob.Region = ad.Region;

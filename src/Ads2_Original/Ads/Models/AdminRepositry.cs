@@ -20,7 +20,7 @@ namespace Ads.Models
         public void addSubCat(String scname, String cname)
         {
             var DB = new DataClasses2DataContext();
-            var cat = DB.Categories.FirstOrDefault(ob => ob.Name.Contains(cname));
+            var cat = DB.Categories.FirstOrDefault(ob => ob.Name == cname);
             var sc = new SubCategory();
             sc.Name = scname;
             sc.CatID = cat.Id;
