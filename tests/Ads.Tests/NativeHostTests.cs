@@ -28,12 +28,14 @@ namespace Ads.Tests
             process.WaitForExit();
             var bytes = reply.ToArray();
             var replies = new StringBuilder();
-            for (var at = 0; at < bytes.Length; at += 4 + BitConverter.ToInt32(bytes, at))
+            for (var at = 0; at < bytes.Length;)
             {
-                Assert.InRange(BitConverter.ToInt32(bytes, at), 2, bytes.Length - at - 4);
-                var frame = Encoding.UTF8.GetString(bytes, at + 4, BitConverter.ToInt32(bytes, at));
+                var length = BitConverter.ToInt32(bytes, at);
+                Assert.InRange(length, 2, bytes.Length - at - 4);
+                var frame = Encoding.UTF8.GetString(bytes, at + 4, length);
                 JsonDocument.Parse(frame).Dispose();
                 replies.Append(frame);
+                at += 4 + length;
             }
             return replies.ToString();
         }
