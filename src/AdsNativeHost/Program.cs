@@ -400,8 +400,8 @@ namespace ADS
             System.Text.StringBuilder readResult = new System.Text.StringBuilder();
             for (int i = 0; i < chars.Length; i++)
             {
-                char num = chars[i];
-                if (num == 34)
+                char character = chars[i];
+                if (character == '"')
                 {
                     readResult.Append("\"");
                 }
@@ -724,7 +724,7 @@ namespace ADS
 
                         using (var streamWriter = new StreamWriter(httpXmlSaveRequest.GetRequestStream()))
                         {
-                            streamWriter.Write(Newtonsoft.Json.JsonConvert.SerializeObject((manifestSigned)));
+                            streamWriter.Write(Newtonsoft.Json.JsonConvert.SerializeObject(manifestSigned));
                         }
 
                         using (var httpXmlSaveResponse = (HttpWebResponse)httpXmlSaveRequest.GetResponse())

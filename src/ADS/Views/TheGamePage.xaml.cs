@@ -54,112 +54,112 @@ namespace Ads.Views
         {
             base.OnAppearing();
 
-            var currAssembly = typeof(TheGamePage);
+            var type = typeof(TheGamePage);
 
 			BackgroundImage.Source = ImageSource.FromResource(
 				"Ads.Assets.Images.backgrounds.back3.jpg",
-				currAssembly);
+				type);
 
             GuageImage.Source = ImageSource.FromResource(
 				"Ads.Assets.Images.other.guage.png",
-				currAssembly);
+				type);
 
             GaugeFinger.Source = ImageSource.FromResource(
                             "Ads.Assets.Images.other.lancetta.png",
-                            currAssembly);
+                            type);
 
 
             QuestionSelector.Source = ImageSource.FromResource(
                 "Ads.Assets.Images.other.questionselector.png",
-                currAssembly);
+                type);
 
             medalbw0.Source = ImageSource.FromResource(
                "Ads.Assets.Images.other.medalbw.png",
-                currAssembly);
+                type);
             medalbw1.Source = ImageSource.FromResource(
               "Ads.Assets.Images.other.medalbw.png",
-               currAssembly);
+               type);
             medalbw2.Source = ImageSource.FromResource(
                 "Ads.Assets.Images.other.medalbw.png",
-               currAssembly);
+               type);
             medalbw3.Source = ImageSource.FromResource(
                 "Ads.Assets.Images.other.medalbw.png",
-               currAssembly);
+               type);
             medalbw4.Source = ImageSource.FromResource(
                "Ads.Assets.Images.other.medalbw.png",
-                currAssembly);
+                type);
             medalbw5.Source = ImageSource.FromResource(
                 "Ads.Assets.Images.other.medalbw.png",
-               currAssembly);
+               type);
             medalbw6.Source = ImageSource.FromResource(
                 "Ads.Assets.Images.other.medalbw.png",
-               currAssembly);
+               type);
             medalbw7.Source = ImageSource.FromResource(
                 "Ads.Assets.Images.other.medalbw.png",
-               currAssembly);
+               type);
             medalbw8.Source = ImageSource.FromResource(
                "Ads.Assets.Images.other.medalbw.png",
-                currAssembly);
+                type);
             medalbw9.Source = ImageSource.FromResource(
                 "Ads.Assets.Images.other.medalbw.png",
-               currAssembly);
+               type);
 
             Medal0.Source = ImageSource.FromResource(
                "Ads.Assets.Images.other.medalcolor.png",
-                currAssembly);
+                type);
             Medal1.Source = ImageSource.FromResource(
               "Ads.Assets.Images.other.medalcolor.png",
-               currAssembly);
+               type);
             Medal2.Source = ImageSource.FromResource(
                 "Ads.Assets.Images.other.medalcolor.png",
-               currAssembly);
+               type);
             Medal3.Source = ImageSource.FromResource(
                 "Ads.Assets.Images.other.medalcolor.png",
-               currAssembly);
+               type);
             Medal4.Source = ImageSource.FromResource(
                "Ads.Assets.Images.other.medalcolor.png",
-                currAssembly);
+                type);
             Medal5.Source = ImageSource.FromResource(
                 "Ads.Assets.Images.other.medalcolor.png",
-               currAssembly);
+               type);
             Medal6.Source = ImageSource.FromResource(
                 "Ads.Assets.Images.other.medalcolor.png",
-               currAssembly);
+               type);
             Medal7.Source = ImageSource.FromResource(
                 "Ads.Assets.Images.other.medalcolor.png",
-               currAssembly);
+               type);
             Medal8.Source = ImageSource.FromResource(
                "Ads.Assets.Images.other.medalcolor.png",
-                currAssembly);
+                type);
             Medal9.Source = ImageSource.FromResource(
                 "Ads.Assets.Images.other.medalcolor.png",
-               currAssembly);
+               type);
 
             Coin1.Source = ImageSource.FromResource(
                 "Ads.Assets.Images.other.coin1.png",
-			   currAssembly);
+			   type);
 
             Star1.Source = ImageSource.FromResource(
                 "Ads.Assets.Images.other.explosionitem1.png",
-               currAssembly);
+               type);
             Star2.Source = ImageSource.FromResource(
                 "Ads.Assets.Images.other.explosionitem2.png",
-               currAssembly);
+               type);
             Star3.Source = ImageSource.FromResource(
                 "Ads.Assets.Images.other.explosionitem3.png",
-               currAssembly);
+               type);
             Star4.Source = ImageSource.FromResource(
                 "Ads.Assets.Images.other.explosionitem4.png",
-               currAssembly);
+               type);
             Star5.Source = ImageSource.FromResource(
                 "Ads.Assets.Images.other.explosionitem5.png",
-               currAssembly);
+               type);
             PrizeOK.Source = ImageSource.FromResource(
                "Ads.Assets.Images.other.medalcolor.png",
-                currAssembly);
+                type);
             ErrorSign.Source = ImageSource.FromResource(
                 "Ads.Assets.Images.other.error.png",
-                currAssembly);
+                type);
         }
 
         protected override async void OnSizeAllocated(double width, double height)
@@ -498,8 +498,8 @@ namespace Ads.Views
                 }
             }
 
-            var currAssembly = typeof(ThePizesPage);
-            img1.Source = ImageSource.FromResource(NextItem.FileName, currAssembly);
+            var type = typeof(ThePizesPage);
+            img1.Source = ImageSource.FromResource(NextItem.FileName, type);
             QuizData.TheAnswer = NextItem.Label;
 
             ProposedQuestions.Add(NextItem.Label);
